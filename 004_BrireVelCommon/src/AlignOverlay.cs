@@ -1,0 +1,10 @@
+namespace BrireVel.Common
+{
+	public enum AlignOverlay
+	{
+		TopLeft,
+		TopRight,
+		BottomLeft,
+		BottomRight
+	}
+}

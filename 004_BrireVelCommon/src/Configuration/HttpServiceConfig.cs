@@ -1,0 +1,30 @@
+namespace BrireVel.Common.Configuration
+{
+	internal enum HTTP_SERVICE_CONFIG_ID
+	{
+		HttpServiceConfigIPListenList = 0,
+		HttpServiceConfigSSLCertInfo,
+		HttpServiceConfigUrlAclInfo,
+		HttpServiceConfigMax
+	}
+
+	internal enum HTTP_SERVICE_CONFIG_QUERY_TYPE
+	{
+		HttpServiceConfigQueryExact = 0,
+		HttpServiceConfigQueryNext,
+		HttpServiceConfigQueryMax
+	}
+
+	internal struct HTTP_SERVICE_CONFIG_URLACL_QUERY
+	{
+		public HTTP_SERVICE_CONFIG_QUERY_TYPE QueryDesc;
+		public HTTP_SERVICE_CONFIG_URLACL_KEY KeyDesc;
+		public uint dwToken;
+	}
+
+	internal struct HTTP_SERVICE_CONFIG_URLACL_SET
+	{
+		public HTTP_SERVICE_CONFIG_URLACL_KEY KeyDesc;
+		public HTTP_SERVICE_CONFIG_URLACL_PARAM ParamDesc;
+	}
+}

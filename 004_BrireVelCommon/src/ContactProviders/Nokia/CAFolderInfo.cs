@@ -1,0 +1,15 @@
+using System.Runtime.InteropServices;
+
+namespace BrireVel.Common.ContactProviders.Nokia
+{
+	[StructLayout(LayoutKind.Sequential)]
+	public struct CAFolderInfo 
+	{
+		public int iFolderId;
+		public int iOptions;
+		public string strName;
+		public string strPath;
+		public bool iSubfolderCount;
+		public bool bIsChild;
+	}
+}

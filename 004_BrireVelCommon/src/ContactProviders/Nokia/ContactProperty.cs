@@ -1,0 +1,33 @@
+namespace BrireVel.Common.ContactProviders.Nokia
+{
+	public enum ContactProperty
+	{
+		FirstName,
+		LastName,
+		MiddleName,
+		Prefix,
+		Suffix,
+		BusinessCompany,
+		BusinessPhoneNumber,
+		BusinessFaxNumber,
+		Email,
+		Birthday,
+		Department,
+		Email2,
+		Email3,
+		HomePhoneNumber,
+		HomeFaxNumber,
+		MobilePhoneNumber,
+		BusinessAddress,
+		HomeAddress,
+		BusinessWebPage,
+		Title,
+		Notes,
+		DefaultCat,
+		DefaultRingTone,
+		DefaultThumbnail,
+		DefaultVideoCall,
+		DefaultVoIPAddress,
+		DefaultVoIPCall
+	}
+}

@@ -1,0 +1,9 @@
+namespace BrireVel.Common.MailMerge
+{
+	public enum MailMergeListType
+	{
+		None,
+		Collection,
+		SubCollection
+	}
+}

@@ -1,0 +1,8 @@
+namespace BrireVel.Common
+{
+	public enum ObjectDisposerMode
+	{
+		DisposeOnIdle,
+		DisposeOnOtherThread
+	}
+}
