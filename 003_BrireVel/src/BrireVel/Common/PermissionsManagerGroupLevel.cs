@@ -2,6 +2,32 @@ using System.Collections;
 
 namespace BrireVel.Common
 {
+    /// <summary>
+    /// An immutable permission record with a key string and a value.
+    /// </summary>
+    public class PermissionGroupLevel
+    {
+        private string _key;
+
+        public string Key
+        {
+            get { return _key;}            
+        }
+
+        private int _value;
+
+        public int Value
+        {
+            get { return _value;}            
+        }
+
+        public PermissionGroupLevel(string key, int value)
+        {
+            _key = key;
+            _value = value;
+        }       
+    }
+
     public class PermissionsManagerGroupLevel
     {        
         private Hashtable _hashPermissions = new Hashtable();

@@ -25,7 +25,7 @@ namespace BrireVel.Common
 
                 // Custom text is tried before branding, and branding only when custom text has
                 // nothing.
-                result = BrireVel.CustomTextProvider.Instance[name];
+                result = BrireVel.Common.CustomTextProvider.Instance[name];
 
                 if (result == null)
                     result = BrireVel.Common.Branding.BrandingManager.GetBranding().GetLocalizedString(name);

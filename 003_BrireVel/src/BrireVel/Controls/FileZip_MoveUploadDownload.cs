@@ -1,6 +1,6 @@
 using System.Management;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 namespace BrireVel.Controls
 {
 	public delegate void TaskProgressHandler(object sender, TaskProgressEventArgs e); 

@@ -27,7 +27,7 @@ namespace BrireVel.Common.ComponentModel
             get
             {
                 // Translated on every read instead of once at construction.
-                return BrireVel.Common.TranslationManager.TranslateInStringResource.TranslateText(this._resourceKey, this._moduleAssemblyName);
+                return TranslationManager.TranslateInStringResource.TranslateText(this._resourceKey, this._moduleAssemblyName);
             }
         }
     }
