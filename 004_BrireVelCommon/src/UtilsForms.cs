@@ -40,27 +40,6 @@ namespace BrireVel.Common
 
 	#endregion
 
-	#region PlaySound APIs
-
-	// API declarations relating to Sound. 
-	[Flags]
-	public enum SoundFlags
-	{
-		SND_SYNC = 0x0, // synchronous playback 
-		SND_ASYNC = 0x1, // asynchronous playback 
-		SND_NODEFAULT = 0x2, // no default sound event 
-		SND_MEMORY = 0x4, // lpszSoundName points to memory file 
-		SND_LOOP = 0x8, // loop the sound until next sndPlaySound 
-		SND_NOSTOP = 0x10, // don't stop any currently playing sound 
-		SND_NOWAIT = 0x00002000, // don't wait if the driver is busy 
-		SND_ALIAS = 0x00010000, // name is a registry alias 
-		SND_ALIAS_ID = 0x00110000, // alias is a predefined ID 
-		SND_FILENAME = 0x00020000, // name is file name 
-		SND_RESOURCE = 0x00040004, // name is resource name or atom 
-	}
-
-	#endregion
-
 	#endregion
 
 	#region Core
@@ -1281,7 +1260,7 @@ namespace BrireVel.Common
 					{
 						// Only disk shares are kept. Printer, IPC and other share types are
 						// skipped.
-						if ((int)share.ShareType == (int)ShareCollection.ShareTypes.DiskDrive)
+						if ((int)share.ShareType == (int)ShareType.Disk)
 						{
 							shareArray.Add(share);
 						}

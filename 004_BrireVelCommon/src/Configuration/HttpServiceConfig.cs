@@ -1,3 +1,5 @@
+using System.Runtime.InteropServices;
+
 namespace BrireVel.Common.Configuration
 {
 	internal enum HTTP_SERVICE_CONFIG_ID
@@ -26,5 +28,24 @@ namespace BrireVel.Common.Configuration
 	{
 		public HTTP_SERVICE_CONFIG_URLACL_KEY KeyDesc;
 		public HTTP_SERVICE_CONFIG_URLACL_PARAM ParamDesc;
+	}
+
+	internal struct HTTP_SERVICE_CONFIG_URLACL_KEY
+	{
+		[MarshalAs(UnmanagedType.LPWStr)]
+		public string pUrlPrefix;
+	}
+
+	internal struct HTTP_SERVICE_CONFIG_URLACL_PARAM
+	{
+		[MarshalAs(UnmanagedType.LPWStr)]
+		public string pStringSecurityDescriptor;
+	}
+
+	[StructLayout(LayoutKind.Sequential, Pack = 2)]
+	internal struct HTTPAPI_VERSION
+	{
+		public ushort HttpApiMajorVersion;
+		public ushort HttpApiMinorVersion;
 	}
 }

@@ -4,9 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using BrireVel.Windows.Forms;
-using BrireVel.Globalization;
-using BrireVel.Linq;
 
 namespace BrireVel.Common.MailMerge
 {

@@ -3,7 +3,6 @@ using System.Text;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using BrireVel.Windows.Forms;
 
 namespace BrireVel.Common.MailMerge
 {
