@@ -1,7 +1,13 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using BrireVel.Common.Branding;
 using Xunit;
 
@@ -49,6 +55,88 @@ namespace BrireVel.Tests
         }
 
         /// <summary>
+        /// Compiles C# source into an assembly at path, referencing BrireVel.Common and System.Drawing.
+        /// </summary>
+        public static void Compile(string path, string source, params string[] embeddedResources)
+        {
+            CompilerParameters parameters = new CompilerParameters();
+            parameters.OutputAssembly = path;
+            parameters.GenerateExecutable = path.EndsWith(".exe");
+            parameters.ReferencedAssemblies.Add(typeof(IBranding).Assembly.Location);
+            parameters.ReferencedAssemblies.Add(typeof(System.Drawing.Image).Assembly.Location);
+            parameters.EmbeddedResources.AddRange(embeddedResources);
+            CompilerResults results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, source);
+            Assert.False(results.Errors.HasErrors, results.Errors.Count > 0 ? results.Errors[0].ToString() : "");
+        }
+
+        /// <summary>
+        /// Runs action while a timer answers every modal window it opens: answer (when given) sees the window
+        /// first, then the window is closed. Returns the titles of the windows seen.
+        /// </summary>
+        public static List<string> AnswerDialogs(Action action, Action<Form> answer = null)
+        {
+            List<string> titles = new List<string>();
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                timer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToArray())
+                    {
+                        titles.Add(form.Text);
+                        if (answer != null)
+                            answer(form);
+                        if (!form.IsDisposed && form.Visible)
+                            form.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return titles;
+        }
+
+        /// <summary>
+        /// Serves the given paths on 127.0.0.1 until disposed; requested paths are recorded.
+        /// </summary>
+        public sealed class LocalServer : IDisposable
+        {
+            private readonly HttpListener _listener = new HttpListener();
+            public readonly string BaseUrl;
+            public readonly List<string> Requests = new List<string>();
+
+            public LocalServer(Dictionary<string, byte[]> files)
+            {
+                TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                BaseUrl = "http://127.0.0.1:" + port + "/";
+                _listener.Prefixes.Add(BaseUrl);
+                _listener.Start();
+                new Thread(() =>
+                {
+                    while (_listener.IsListening)
+                    {
+                        HttpListenerContext context;
+                        try { context = _listener.GetContext(); } catch { return; }
+                        string path = context.Request.Url.AbsolutePath;
+                        lock (Requests) Requests.Add(path);
+                        byte[] body;
+                        context.Response.StatusCode = files.TryGetValue(path, out body) ? 200 : 404;
+                        if (body != null)
+                            context.Response.OutputStream.Write(body, 0, body.Length);
+                        context.Response.Close();
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public void Dispose()
+            {
+                _listener.Close();
+            }
+        }
+
+        /// <summary>
         /// Compiles a branding add-in, BrireVel.Branding.&lt;name&gt;.dll, into a new folder and returns the folder.
         /// Its Branding class keeps the product name it is given and answers GetLocalizedString with "branded " + key.
         /// </summary>
@@ -65,12 +153,7 @@ namespace BrireVel.Branding
         public override string GetLocalizedString(string key) { return ""branded "" + key; }
     }
 }";
-            CompilerParameters parameters = new CompilerParameters();
-            parameters.OutputAssembly = Path.Combine(folder, "BrireVel.Branding." + name + ".dll");
-            parameters.ReferencedAssemblies.Add(typeof(IBranding).Assembly.Location);
-            parameters.ReferencedAssemblies.Add(typeof(System.Drawing.Image).Assembly.Location);
-            CompilerResults results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters, source);
-            Assert.False(results.Errors.HasErrors, results.Errors.Count > 0 ? results.Errors[0].ToString() : "");
+            Compile(Path.Combine(folder, "BrireVel.Branding." + name + ".dll"), source);
             return folder;
         }
     }

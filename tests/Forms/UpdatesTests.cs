@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using BrireVel.Common;
+using BrireVel.Common.Branding;
+using Xunit;
+
+namespace BrireVel.Tests.Forms
+{
+    public class UpdatesTests : IDisposable
+    {
+        private readonly string _dataFolder;
+
+        public UpdatesTests()
+        {
+            TestSupport.ResetBranding();
+            BrandingManager.LoadBranding(TestSupport.BuildBrandingAddIn("Updates"), "Update Test");
+            _dataFolder = Utils.GetApplicationDataFolder();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(_dataFolder, true);
+            TestSupport.ResetBranding();
+        }
+
+        private static TestSupport.LocalServer Serve(string version, string action)
+        {
+            string config = "<AutoUpdateConfigXML><AvailableVersion>" + version + "</AvailableVersion>" +
+                "<AppFileURL>URL/Setup.exe</AppFileURL><UpdateAction>" + action + "</UpdateAction></AutoUpdateConfigXML>";
+            Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+            TestSupport.LocalServer server = new TestSupport.LocalServer(files);
+            files["/UpdateUpdateTest_v0.xml"] = Encoding.UTF8.GetBytes(config.Replace("URL/", server.BaseUrl));
+            files["/Setup.exe"] = new byte[] { 1, 2, 3 };
+            return server;
+        }
+
+        [Fact]
+        public void GetApplicationDataFolder_IsTheProductsFolder()
+        {
+            Assert.Equal("Update Test", Path.GetFileName(_dataFolder));
+            Assert.True(Directory.Exists(_dataFolder));
+        }
+
+        [Fact]
+        public void CheckApplicationUpdates_DownloadsANewerVersion()
+        {
+            using (TestSupport.LocalServer server = Serve("2.0.0.0", "Download"))
+            {
+                List<string> dialogs = TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl, true, false, false));
+
+                Assert.Empty(dialogs);
+                Assert.Equal(new[] { "/UpdateUpdateTest_v0.xml", "/Setup.exe" }, server.Requests);
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(_dataFolder, "Update Test2.0.0.0.exe")));
+                Assert.Equal("2.0.0.0", File.ReadAllText(Path.Combine(_dataFolder, "LastDownloadedVersion.txt")));
+            }
+        }
+
+        [Fact]
+        public void CheckApplicationUpdates_AsksAboutANewerVersionToPrompt()
+        {
+            using (TestSupport.LocalServer server = Serve("2.0.0.0", "Prompt"))
+            {
+                Assert.Equal(new[] { "Update Test" }, TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl, true, false, false)));
+                Assert.Equal(new[] { "/UpdateUpdateTest_v0.xml" }, server.Requests);
+            }
+        }
+
+        [Fact]
+        public void CheckApplicationUpdates_StaysSilentWhenUpToDate()
+        {
+            using (TestSupport.LocalServer server = Serve("0.0.0.0", "Prompt"))
+            {
+                Assert.Empty(TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl + "UpdateUpdateTest_v0.xml", true, false, false)));
+                Assert.Single(TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl + "missing.xml", false, false, false)));
+            }
+        }
+
+        [Fact]
+        public void DownloadLatestVersion_HandsTheInstallersAddressToTheShell()
+        {
+            using (TestSupport.LocalServer server = Serve("2.0.0.0", "Prompt"))
+            {
+                List<string> dialogs = TestSupport.AnswerDialogs(() => UtilsForms.DownloadLatestVersion(server.BaseUrl, false));
+
+                Assert.Equal(new[] { "/UpdateUpdateTest_v0.xml" }, server.Requests);
+                // No program opens http addresses here, so the shell's failure is what the user is shown.
+                Assert.Equal(new[] { "Update Test" }, dialogs);
+            }
+        }
+
+        [Fact]
+        public void DownloadFile_SavesTheResponseOrThrows()
+        {
+            using (TestSupport.LocalServer server = Serve("2.0.0.0", "Prompt"))
+            {
+                string path = Path.Combine(TestSupport.NewFolder(), "setup.exe");
+
+                UtilsForms.DownloadFile(server.BaseUrl + "Setup.exe", path);
+
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(path));
+                Exception e = Assert.Throws<Exception>(() => UtilsForms.DownloadFile(server.BaseUrl + "missing", path));
+                Assert.IsType<WebException>(e.InnerException);
+            }
+        }
+    }
+}
