@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Windows.Forms;
 using BrireVel.Common;
 using BrireVel.Common.Branding;
 using Xunit;
@@ -26,13 +27,15 @@ namespace BrireVel.Tests.Forms
             TestSupport.ResetBranding();
         }
 
+        private static readonly string ConfigPath = "/UpdateUpdateTest_v" + new Version(Application.ProductVersion).Major + ".xml";
+
         private static TestSupport.LocalServer Serve(string version, string action)
         {
             string config = "<AutoUpdateConfigXML><AvailableVersion>" + version + "</AvailableVersion>" +
                 "<AppFileURL>URL/Setup.exe</AppFileURL><UpdateAction>" + action + "</UpdateAction></AutoUpdateConfigXML>";
             Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
             TestSupport.LocalServer server = new TestSupport.LocalServer(files);
-            files["/UpdateUpdateTest_v0.xml"] = Encoding.UTF8.GetBytes(config.Replace("URL/", server.BaseUrl));
+            files[ConfigPath] = Encoding.UTF8.GetBytes(config.Replace("URL/", server.BaseUrl));
             files["/Setup.exe"] = new byte[] { 1, 2, 3 };
             return server;
         }
@@ -47,24 +50,24 @@ namespace BrireVel.Tests.Forms
         [Fact]
         public void CheckApplicationUpdates_DownloadsANewerVersion()
         {
-            using (TestSupport.LocalServer server = Serve("2.0.0.0", "Download"))
+            using (TestSupport.LocalServer server = Serve("99.0.0.0", "Download"))
             {
                 List<string> dialogs = TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl, true, false, false));
 
                 Assert.Empty(dialogs);
-                Assert.Equal(new[] { "/UpdateUpdateTest_v0.xml", "/Setup.exe" }, server.Requests);
-                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(_dataFolder, "Update Test2.0.0.0.exe")));
-                Assert.Equal("2.0.0.0", File.ReadAllText(Path.Combine(_dataFolder, "LastDownloadedVersion.txt")));
+                Assert.Equal(new[] { ConfigPath, "/Setup.exe" }, server.Requests);
+                Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(_dataFolder, "Update Test99.0.0.0.exe")));
+                Assert.Equal("99.0.0.0", File.ReadAllText(Path.Combine(_dataFolder, "LastDownloadedVersion.txt")));
             }
         }
 
         [Fact]
         public void CheckApplicationUpdates_AsksAboutANewerVersionToPrompt()
         {
-            using (TestSupport.LocalServer server = Serve("2.0.0.0", "Prompt"))
+            using (TestSupport.LocalServer server = Serve("99.0.0.0", "Prompt"))
             {
                 Assert.Equal(new[] { "Update Test" }, TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl, true, false, false)));
-                Assert.Equal(new[] { "/UpdateUpdateTest_v0.xml" }, server.Requests);
+                Assert.Equal(new[] { ConfigPath }, server.Requests);
             }
         }
 
@@ -73,7 +76,7 @@ namespace BrireVel.Tests.Forms
         {
             using (TestSupport.LocalServer server = Serve("0.0.0.0", "Prompt"))
             {
-                Assert.Empty(TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl + "UpdateUpdateTest_v0.xml", true, false, false)));
+                Assert.Empty(TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl + ConfigPath.Substring(1), true, false, false)));
                 Assert.Single(TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl + "missing.xml", false, false, false)));
             }
         }
@@ -81,11 +84,11 @@ namespace BrireVel.Tests.Forms
         [Fact]
         public void DownloadLatestVersion_HandsTheInstallersAddressToTheShell()
         {
-            using (TestSupport.LocalServer server = Serve("2.0.0.0", "Prompt"))
+            using (TestSupport.LocalServer server = Serve("99.0.0.0", "Prompt"))
             {
                 List<string> dialogs = TestSupport.AnswerDialogs(() => UtilsForms.DownloadLatestVersion(server.BaseUrl, false));
 
-                Assert.Equal(new[] { "/UpdateUpdateTest_v0.xml" }, server.Requests);
+                Assert.Equal(new[] { ConfigPath }, server.Requests);
                 // No program opens http addresses here, so the shell's failure is what the user is shown.
                 Assert.Equal(new[] { "Update Test" }, dialogs);
             }
@@ -94,7 +97,7 @@ namespace BrireVel.Tests.Forms
         [Fact]
         public void DownloadFile_SavesTheResponseOrThrows()
         {
-            using (TestSupport.LocalServer server = Serve("2.0.0.0", "Prompt"))
+            using (TestSupport.LocalServer server = Serve("99.0.0.0", "Prompt"))
             {
                 string path = Path.Combine(TestSupport.NewFolder(), "setup.exe");
 
