@@ -71,6 +71,9 @@ namespace BrireVel.Tests.Common
 
             branding.SetCustomProperty("ENABLE_TAGS", "False");
             Assert.Equal("False", branding.GetCustomProperty("ENABLE_TAGS"));
+
+            branding.SetCustomProperty("ENABLE_TAGS", null);
+            Assert.Equal(string.Empty, branding.GetCustomProperty("ENABLE_TAGS"));
         }
     }
 }

@@ -539,7 +539,7 @@ namespace BrireVel.Common.Branding
         /// </summary>
         public string GetCustomProperty(string key)
         {
-            return _customProperties.Contains(key) ? (string)_customProperties[key] : string.Empty;
+            return _customProperties[key] as string ?? string.Empty;
         }
 
         /// <summary>
