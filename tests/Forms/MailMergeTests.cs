@@ -106,6 +106,14 @@ namespace BrireVel.Tests.Forms
         }
 
         [Fact]
+        public void Merge_ParametersOfACollectionTypeAreCollections()
+        {
+            Assert.Equal("Apple;Bread;Hammer;",
+                Merge(new TextMailMergeTarget("{{Collection Orders}}{{Orders[\"Item\"]}};{{EndCollection}}"),
+                    new MailMergeParameter("Orders", "System.Data.DataView", Orders())));
+        }
+
+        [Fact]
         public void Merge_NullCollectionRemovesTheBlockAndUnsetParametersStay()
         {
             Assert.Equal("a  {{Name}}",

@@ -595,7 +595,7 @@ namespace BrireVel.Common.MailMerge
             // Start collection processing
             if (parameter.Type != null)
             {
-                if (parameter.Type == typeof(ICollection) || parameter.Type.IsSubclassOf(typeof(ICollection)))
+                if (parameter.Type == typeof(ICollection) || typeof(ICollection).IsAssignableFrom(parameter.Type))
                 {
                     // Get result
                     string resultText = _result.ToString();
