@@ -66,6 +66,8 @@ namespace BrireVel.Tests.Common
             Assert.Equal(0, manager.GetPermissionValue(P.Calendar_Access));
             Assert.Same(manager.GetPermission(P.Calendar_Access), manager.GetPermission(P.Calendar_Access));
             Assert.Equal(1, manager.GetPermissionValue(P.Calendar_Create));
+            Assert.True(manager.HasPermission(P.Calendar_Access));
+            Assert.False(manager.HasPermission(P.Calendar_Create));
         }
     }
 }

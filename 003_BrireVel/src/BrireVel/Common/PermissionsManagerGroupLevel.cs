@@ -47,7 +47,7 @@ namespace BrireVel.Common
             return _hashPermissions[key] as PermissionGroupLevel;
         }
 
-        public bool HasPermission(int key)
+        public bool HasPermission(string key)
         {            
             return _hashPermissions[key] != null;
         }
