@@ -96,7 +96,7 @@ namespace BrireVel.Tests
         }
 
         /// <summary>
-        /// Serves the given paths on 127.0.0.1 until disposed; requested paths are recorded.
+        /// Serves the given paths on 127.0.0.1 with their Content-Length, as a web server does, until disposed; requested paths are recorded.
         /// </summary>
         public sealed class LocalServer : IDisposable
         {
@@ -124,7 +124,10 @@ namespace BrireVel.Tests
                         byte[] body;
                         context.Response.StatusCode = files.TryGetValue(path, out body) ? 200 : 404;
                         if (body != null)
+                        {
+                            context.Response.ContentLength64 = body.Length;
                             context.Response.OutputStream.Write(body, 0, body.Length);
+                        }
                         context.Response.Close();
                     }
                 }) { IsBackground = true }.Start();

@@ -1327,6 +1327,7 @@ namespace BrireVel.Common
 				}
 
 				outputStream.Close();
+				response.Close();
 			}
 			catch (Exception ex)
 			{

@@ -101,7 +101,8 @@ namespace BrireVel.Tests.Forms
             {
                 string path = Path.Combine(TestSupport.NewFolder(), "setup.exe");
 
-                UtilsForms.DownloadFile(server.BaseUrl + "Setup.exe", path);
+                for (int i = 0; i < 3; i++)
+                    UtilsForms.DownloadFile(server.BaseUrl + "Setup.exe", path);
 
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(path));
                 Exception e = Assert.Throws<Exception>(() => UtilsForms.DownloadFile(server.BaseUrl + "missing", path));
