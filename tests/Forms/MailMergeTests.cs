@@ -103,6 +103,9 @@ namespace BrireVel.Tests.Forms
                 Merge(new TextMailMergeTarget(template.Replace("COUNT", "4")), Collection("Orders", Orders())));
             Assert.Equal("   0:Apple;",
                 Merge(new TextMailMergeTarget(template.Replace("COUNT", "1")), Collection("Orders", Orders())));
+            Assert.Equal("   0:Apple;   1:Bread;   2:Hammer;last=Hammer;   3:;",
+                Merge(new TextMailMergeTarget(template.Replace("COUNT", "4").Replace("{{EndCollection}}", "{{Footer Orders}}last={{Orders[\"Item\"]}};{{EndFooter}}{{EndCollection}}")),
+                    Collection("Orders", Orders())));
         }
 
         [Fact]

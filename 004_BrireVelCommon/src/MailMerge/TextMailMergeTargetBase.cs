@@ -780,8 +780,8 @@ namespace BrireVel.Common.MailMerge
                     if (index != 0)
                     {
                         // Only the last item fills the footer, using that item's values. Every
-                        // other item, including the first, drops the block.
-                        if (index == list.Count - 1 || index == forceItemsCount - 1)
+                        // other item, including the first, and every padding row drops the block.
+                        if (current != null && (index == list.Count - 1 || index == forceItemsCount - 1))
                         {
                             // Process last item
                             StringBuilder footerText = new StringBuilder(footer.Template);
