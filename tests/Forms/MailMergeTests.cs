@@ -154,6 +154,11 @@ namespace BrireVel.Tests.Forms
 
             Assert.Equal(@"{\rtf1\ansi Hello  Zo\u235? \{x\} \u321?!\par}", result);
             Assert.Equal("Hello  Zo\u00eb {x} \u0141!", UtilsForms.GetTextFromRtf(result).TrimEnd('\n'));
+
+            target = new RtfMailMergeTarget(@"{\rtf1\ansi \{\{Collection Orders\}\}\{\{Orders[""Item""]\}\}\par " +
+                @"\{\{SubCollection Lines,OrderId=Orders[""Id""]\}\}- \{\{Lines[""Text""]\}\}\par \{\{EndSubCollection\}\}\{\{EndCollection\}\}End\par}");
+            result = Merge(target, Collection("Orders", Orders()), new MailMergeParameter("Lines", "System.Collections.ICollection") { SourceType = "TestLines" });
+            Assert.Equal(" Apple\n-  a1\n Bread\n-  b1\n-  b2\n Hammer\nEnd", UtilsForms.GetTextFromRtf(result).TrimEnd('\n'));
         }
 
         [Fact]

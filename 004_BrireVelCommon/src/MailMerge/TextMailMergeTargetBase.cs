@@ -928,9 +928,9 @@ namespace BrireVel.Common.MailMerge
                                         BuildArguments(subReport, evaluator, listName, current, property);
                                     evaluator.Evaluate(param);
                                     // Replace subreport marker with subreport body
-                                    itemResult.Replace(subReport.FullText, BuildReplacer(null,
+                                    itemResult.Replace(subReport.FullText,
                                         BuildListReplacer(param.Value as IList, param.Name, subReport.Template,
-                                        subReport.ForceItemsCount)));
+                                        subReport.ForceItemsCount));
                                 }
                                 else
                                 {
