@@ -16,8 +16,7 @@ namespace BrireVel.Example
         {
             if (args.Length < 3)
             {
-                Console.Error.WriteLine("usage: Example <csv file> <customer> <item>:<quantity> ...");
-                return 1;
+                return Usage();
             }
 
             DataTable orders = new DataTable("Orders");
@@ -26,7 +25,12 @@ namespace BrireVel.Example
             for (int i = 2; i < args.Length; i++)
             {
                 string[] parts = args[i].Split(':');
-                orders.Rows.Add(parts[0], int.Parse(parts[1]));
+                int quantity;
+                if (parts.Length != 2 || !int.TryParse(parts[1], out quantity))
+                {
+                    return Usage();
+                }
+                orders.Rows.Add(parts[0], quantity);
             }
 
             TextMailMergeTarget target = new TextMailMergeTarget(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "template.txt")));
@@ -41,6 +45,12 @@ namespace BrireVel.Example
             CsvWriter.WriteToFile(args[0], orders, true, false);
             Console.WriteLine("Wrote {0} rows to {1}", orders.Rows.Count, args[0]);
             return 0;
+        }
+
+        private static int Usage()
+        {
+            Console.Error.WriteLine("usage: Example <csv file> <customer> <item>:<quantity> ...");
+            return 1;
         }
     }
 }
