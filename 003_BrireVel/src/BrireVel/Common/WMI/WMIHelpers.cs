@@ -70,7 +70,7 @@ namespace BrireVel.Common.WMI
         }
 
         /// <summary>
-        /// The DACL holds allow entries for allowedUsers, then deny entries for deniedUsers.
+        /// The DACL holds deny entries for deniedUsers, then allow entries for allowedUsers.
         /// </summary>
         internal static ManagementObject BuildSecurityDescriptor(
             ManagementScope scope, 
@@ -94,8 +94,9 @@ namespace BrireVel.Common.WMI
         }
 
         /// <summary>
-        /// Entries keep input order: all allowed users first, then all denied users. Null and empty
-        /// arrays both contribute nothing, so two nulls yield an empty DACL.
+        /// All denied users come first, then all allowed users, each in input order, so a deny entry
+        /// is matched before an allow entry that also covers the user. Null and empty arrays both
+        /// contribute nothing, so two nulls yield an empty DACL.
         /// </summary>
         private static ManagementObject[] BuildAccessControlList(ManagementScope scope, string[] allowedUsers, string[] deniedUsers)
         {
@@ -121,7 +122,7 @@ namespace BrireVel.Common.WMI
                 for (int i = 0; i < deniedUsers.Length; i++)
                 {
                     ManagementObject trustee = BuildTrustee(scope, deniedUsers[i]);
-                    aces.Add(BuildAccessControlEntry(scope, trustee, true));
+                    aces.Insert(i, BuildAccessControlEntry(scope, trustee, true));
                 }
             }
 
@@ -210,19 +211,19 @@ namespace BrireVel.Common.WMI
                 alias.Replace("'", @"\'"), domain.Replace("'", @"\'"));
             ObjectQuery query = new ObjectQuery(queryString);
 
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, query);
-
-            // Should only return a single account
-            foreach (ManagementObject account in searcher.Get())
-                return account;
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(scope, query))
+            using (ManagementObjectCollection accounts = searcher.Get())
+            {
+                // Should only return a single account
+                foreach (ManagementObject account in accounts)
+                    return account;
+            }
 
             // If the account wasn't found, we can attempt to retrieve it explicitly.
             string accountPath = string.Format(
                 @"Win32_Account.Name='{0}',Domain='{1}'", alias.Replace("'", @"\'"), domain.Replace("'", @"\'"));
-            // This object is built without the scope argument, so it binds through the default
-            // connection rather than the passed scope.
             ManagementPath path = new ManagementPath(accountPath);
-            ManagementObject account2 = new ManagementObject(path);
+            ManagementObject account2 = new ManagementObject(scope, path, null);
 
             try
             {
@@ -238,8 +239,7 @@ namespace BrireVel.Common.WMI
 
         /// <summary>
         /// Looks up the Win32_SID for the account's SID string. Its BinaryRepresentation and
-        /// SidLength fill the trustee. Like the account fallback, this lookup does not use the
-        /// passed scope.
+        /// SidLength fill the trustee. The lookup runs on the passed scope's machine.
         /// </summary>
         private static ManagementObject GetSecurityIdentifier(
             ManagementScope scope, ManagementObject account)
@@ -256,7 +256,7 @@ namespace BrireVel.Common.WMI
             string path = string.Format("Win32_SID.SID='{0}'", sid);
             ManagementPath sidPath = new ManagementPath(path);
 
-            ManagementObject sidInfo = new ManagementObject(sidPath);
+            ManagementObject sidInfo = new ManagementObject(scope, sidPath, null);
 
             try
             {
