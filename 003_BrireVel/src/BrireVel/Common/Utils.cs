@@ -29,9 +29,9 @@ namespace BrireVel.Common
             File.WriteAllText(path, text);
         }
 
-        public static void SetFolderPermissionsToEveryOne(string folderName)
+        public static WMIHelpers.SetPermisionsReturnCode SetFolderPermissionsToEveryOne(string folderName)
         {
-            FolderOperations.SetFolderPermisionsForEveryOne(folderName);
+            return FolderOperations.SetFolderPermisionsForEveryOne(folderName);
         }
 
         /// <summary>

@@ -119,12 +119,13 @@ namespace BrireVel.Common.WMI
 
             int nError = 0;
             int size = Marshal.SizeOf(si502);
-            // The native buffer is only needed for the duration of the call and is released
-            // immediately after it.
+            // The native buffer and the strings copied into it are only needed for the duration of
+            // the call and are released immediately after it.
             IntPtr shareInfoPtr = Marshal.AllocCoTaskMem(size);
             Marshal.StructureToPtr(si502, shareInfoPtr, false);
             
             nError = NetApi32.NetShareAdd(strServerName, 502, shareInfoPtr, new IntPtr(0));
+            Marshal.DestroyStructure(shareInfoPtr, typeof(NetApi32.SHARE_INFO_502));
             Marshal.FreeCoTaskMem(shareInfoPtr);
             return (NetApi32.NetError) nError;
         }
@@ -260,20 +261,22 @@ namespace BrireVel.Common.WMI
             }         
         }
 
-        //Following code will unshare any existing shared folder and then share it again with new setting,
-        //but not to change the permission settings on it.
-        public static void PublishFolder(string folderName, string shareName, string shareDescription)
+        //Following code shares the folder for everyone and, on NT, gives everyone rights on it.
+        //Returns false when sharing or setting the rights failed; an existing share of that name is not replaced.
+        public static bool PublishFolder(string folderName, string shareName, string shareDescription)
         {
             try
             {
-                ShareFolderForEveryone(folderName, shareName, shareDescription);
+                bool published = ShareFolderForEveryone(folderName, shareName, shareDescription) == WMIHelpers.ShareReturnCode.Success;
                 if (Environment.OSVersion.Platform == PlatformID.Win32NT)
                 {
-                    Utils.SetFolderPermissionsToEveryOne(folderName);
+                    published = Utils.SetFolderPermissionsToEveryOne(folderName) == WMIHelpers.SetPermisionsReturnCode.Success && published;
                 }
+                return published;
             }
             catch
             {
+                return false;
             }
         }
     }
