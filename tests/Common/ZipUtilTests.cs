@@ -27,6 +27,8 @@ namespace BrireVel.Tests.Common
             string output = TestSupport.NewFolder();
 
             ZipUtil.ZipFiles(data, "archive.zip", password);
+            // Zipping again over the archive of the first run leaves that archive out.
+            ZipUtil.ZipFiles(data, "archive.zip", password);
             string archive = Path.Combine(data, "archive.zip");
             Assert.True(File.Exists(archive));
 
@@ -35,6 +37,7 @@ namespace BrireVel.Tests.Common
             Assert.Equal("alpha", File.ReadAllText(Path.Combine(output, "data", "a.txt")));
             Assert.Equal("beta", File.ReadAllText(Path.Combine(output, "data", "sub", "b.txt")));
             Assert.False(File.Exists(Path.Combine(output, "data", "setup.ini")));
+            Assert.False(File.Exists(Path.Combine(output, "data", "archive.zip")));
             Assert.False(File.Exists(archive));
         }
 
