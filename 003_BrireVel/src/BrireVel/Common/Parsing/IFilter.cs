@@ -90,7 +90,18 @@ namespace BrireVel.Common.Parsing
     public struct PROPSPEC
     {
         public uint ulKind;
+        public PROPSPECUNION union;
+    }
+
+    /// <summary>
+    /// The native union of PROPSPEC: the property id and the name share one pointer-sized slot.
+    /// </summary>
+    [StructLayout(LayoutKind.Explicit)]
+    public struct PROPSPECUNION
+    {
+        [FieldOffset(0)]
         public uint propid;
+        [FieldOffset(0)]
         public IntPtr lpwstr;
     }
 
