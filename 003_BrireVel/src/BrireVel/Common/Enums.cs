@@ -67,7 +67,7 @@ namespace BrireVel.Common
         Underscore = 15732736,
         Period = 15736832,
         At = 15745024,
-        Currency = 32678,
+        Currency = 32768,
         mark_Combo = 251658240,
         mark_SingleCharacter = 15728640,
         All = 251659296,
