@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.IO;
 using BrireVel.Common;
 using BrireVel.Common.Branding;
 using BrireVel.Common.ComponentModel;
@@ -46,6 +47,15 @@ namespace BrireVel.Tests.Common
         {
             Assert.Equal("Hallo", TranslatorFilesManager.GetString("T_Hello", "BrireVel.Common"));
             Assert.Null(TranslatorFilesManager.GetString("T_Missing", "Common"));
+
+            // An entry without a value, and a file without entries, give null for their keys.
+            string folder = TestSupport.UseTranslatorFolder();
+            File.WriteAllText(Path.Combine(folder, "BrireVel.Module.Office.StringResources.de.resx"),
+                "<root><data name=\"T_Office\"><value>Büro</value></data><data name=\"T_NoValue\" /></root>");
+            File.WriteAllText(Path.Combine(folder, "BrireVel.Module.Imaging.StringResources.de.resx"), "<root />");
+            Assert.Null(TranslatorFilesManager.GetString("T_NoValue", "BrireVel.Module.Office"));
+            Assert.Null(TranslatorFilesManager.GetString("T_Anything", "BrireVel.Module.Imaging"));
+            Assert.Equal("Büro", TranslatorFilesManager.GetString("T_Office", "BrireVel.Module.Office"));
         }
 
         [Fact]

@@ -69,10 +69,14 @@ namespace TranslationManager
                             }
                             mapProjectNameToKeyValueMap[project.Name] = new Dictionary<string, string>();
                             // Each resx data element becomes a row with name and value columns; a
-                            // repeated name keeps the last value.
-                            foreach (DataRow row in ds.Tables["data"].Rows)
+                            // repeated name keeps the last value. A file without data elements has no
+                            // data table, and an element without a value reads as null.
+                            if (ds.Tables["data"] != null && ds.Tables["data"].Columns.Contains("value"))
                             {
-                                mapProjectNameToKeyValueMap[project.Name][(string)row["name"]] = (string)row["value"];
+                                foreach (DataRow row in ds.Tables["data"].Rows)
+                                {
+                                    mapProjectNameToKeyValueMap[project.Name][(string)row["name"]] = row["value"] as string;
+                                }
                             }
 
                             Dictionary<string, string> mapKeyToValue = mapProjectNameToKeyValueMap[project.Name] as Dictionary<string, string>;
