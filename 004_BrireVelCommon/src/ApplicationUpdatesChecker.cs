@@ -115,9 +115,11 @@ namespace BrireVel.Common
 						if (!System.IO.File.Exists(fileName) || lastDownloadedVersion != au.AutoUpdateConfig.AvailableVersion)
 						{
 							System.IO.File.Delete(fileName);
+							lastDownloadedVersionObj = new Version(0, 0, 0);
 							if (au.downloadFile(au.AutoUpdateConfig.AppFileURL, fileName))
 							{
 								Utils.SaveStringToFile(lastDownloadedVersionPath, au.AutoUpdateConfig.AvailableVersion);
+								lastDownloadedVersionObj = new Version(au.AutoUpdateConfig.AvailableVersion);
 							}
 						}
 

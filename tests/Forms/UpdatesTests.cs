@@ -29,14 +29,14 @@ namespace BrireVel.Tests.Forms
 
         private static readonly string ConfigPath = "/UpdateUpdateTest_v" + new Version(Application.ProductVersion).Major + ".xml";
 
-        private static TestSupport.LocalServer Serve(string version, string action)
+        private static TestSupport.LocalServer Serve(string version, string action, string installerPath = "/Setup.exe")
         {
             string config = "<AutoUpdateConfigXML><AvailableVersion>" + version + "</AvailableVersion>" +
                 "<AppFileURL>URL/Setup.exe</AppFileURL><UpdateAction>" + action + "</UpdateAction></AutoUpdateConfigXML>";
             Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
             TestSupport.LocalServer server = new TestSupport.LocalServer(files);
             files[ConfigPath] = Encoding.UTF8.GetBytes(config.Replace("URL/", server.BaseUrl));
-            files["/Setup.exe"] = new byte[] { 1, 2, 3 };
+            files[installerPath] = new byte[] { 1, 2, 3 };
             return server;
         }
 
@@ -54,10 +54,18 @@ namespace BrireVel.Tests.Forms
             {
                 List<string> dialogs = TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl, true, false, false));
 
-                Assert.Empty(dialogs);
+                // The first download is offered for installation at once.
+                Assert.Equal(new[] { "Update Test" }, dialogs);
                 Assert.Equal(new[] { ConfigPath, "/Setup.exe" }, server.Requests);
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(_dataFolder, "Update Test99.0.0.0.exe")));
                 Assert.Equal("99.0.0.0", File.ReadAllText(Path.Combine(_dataFolder, "LastDownloadedVersion.txt")));
+            }
+            // A download that fails offers nothing, though the same version was downloaded before.
+            File.Delete(Path.Combine(_dataFolder, "Update Test99.0.0.0.exe"));
+            using (TestSupport.LocalServer server = Serve("99.0.0.0", "Download", "/Elsewhere.exe"))
+            {
+                Assert.Empty(TestSupport.AnswerDialogs(() => UtilsForms.CheckApplicationUpdates(null, server.BaseUrl, true, false, false)));
+                Assert.Equal(new[] { ConfigPath, "/Setup.exe" }, server.Requests);
             }
         }
 
