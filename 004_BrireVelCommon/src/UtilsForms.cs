@@ -1311,23 +1311,26 @@ namespace BrireVel.Common
 				}
 
 				//get a hold of the response, and open the underlying stream
-				HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-				Stream sourceStream = response.GetResponseStream();
-
-				//move the contents over using a chunk-wise transfer method
-				byte[] readBuffer = new byte[4096];
-				FileStream outputStream = File.Open(filePath, FileMode.Create, FileAccess.Write);
-				// The response is copied to the file in 4 KB chunks until Read returns 0. File
-				// mode Create overwrites any existing file.
-				int bytesRead = sourceStream.Read(readBuffer, 0, 4096);
-				while (bytesRead > 0)
+				using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+				using (Stream sourceStream = response.GetResponseStream())
 				{
-					outputStream.Write(readBuffer, 0, bytesRead);
-					bytesRead = sourceStream.Read(readBuffer, 0, 4096);
-				}
+					//move the contents over using a chunk-wise transfer method
+					byte[] readBuffer = new byte[4096];
+					using (FileStream outputStream = File.Open(filePath, FileMode.Create, FileAccess.Write))
+					{
+						// The response is copied to the file in 4 KB chunks until Read returns 0. File
+						// mode Create overwrites any existing file.
+						int bytesRead = sourceStream.Read(readBuffer, 0, 4096);
+						while (bytesRead > 0)
+						{
+							outputStream.Write(readBuffer, 0, bytesRead);
+							bytesRead = sourceStream.Read(readBuffer, 0, 4096);
+						}
 
-				outputStream.Close();
-				response.Close();
+						outputStream.Close();
+					}
+					response.Close();
+				}
 			}
 			catch (Exception ex)
 			{

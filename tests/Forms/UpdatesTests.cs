@@ -109,6 +109,9 @@ namespace BrireVel.Tests.Forms
             {
                 string path = Path.Combine(TestSupport.NewFolder(), "setup.exe");
 
+                // A file that cannot be written releases the response too, so later downloads still run.
+                for (int i = 0; i < 2; i++)
+                    Assert.Throws<Exception>(() => UtilsForms.DownloadFile(server.BaseUrl + "Setup.exe", Path.Combine(path, "missing", "setup.exe")));
                 for (int i = 0; i < 3; i++)
                     UtilsForms.DownloadFile(server.BaseUrl + "Setup.exe", path);
 
