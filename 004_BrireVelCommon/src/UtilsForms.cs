@@ -369,13 +369,14 @@ namespace BrireVel.Common
 			// good enough for them.
 			if (Image.GetPixelFormatSize(oBmp.PixelFormat) < 32)
 			{
+				oBmp.Dispose();
 				return ico.ToBitmap();
 			}
 
 			BitmapData bmData = oBmp.LockBits(new Rectangle(0, 0, oBmp.Width, oBmp.Height), ImageLockMode.ReadOnly, oBmp.PixelFormat);
 			// This bitmap shares Scan0 with the locked data rather than copying it. It is copied
-			// with new Bitmap(oBm2) further down, which is the only point where its pixels are
-			// used.
+			// with new Bitmap(oBm2) before the bits are unlocked, which is the only point where
+			// its pixels are used.
 			Bitmap oBm2 = new Bitmap(bmData.Width, bmData.Height, bmData.Stride, PixelFormat.Format32bppArgb, bmData.Scan0);
 
 			bool bHasAlphaPixels = false;
@@ -402,15 +403,19 @@ namespace BrireVel.Common
 				}
 			}
 
+			Bitmap oAlphaBmp = bHasAlphaPixels ? new Bitmap(oBm2) : null;
+			oBm2.Dispose();
 			oBmp.UnlockBits(bmData);
+			oBmp.Dispose();
 
 			if (bHasAlphaPixels)
 			{
-				return new Bitmap(oBm2);
+				return oAlphaBmp;
 			}
 			else
 			{
-				return new Bitmap(ico.ToBitmap());
+				using (Bitmap oIconBmp = ico.ToBitmap())
+					return new Bitmap(oIconBmp);
 			}
 		}
 		#endregion
@@ -418,9 +423,8 @@ namespace BrireVel.Common
 		#region SaveIconToFile
 		public static void SaveIconToFile(Icon icon, string filePath)
 		{
-			// OpenOrCreate does not truncate the file. If the old file was longer than the new
-			// icon, its leftover bytes remain at the end.
-			using (FileStream stream = new FileStream(filePath, FileMode.OpenOrCreate))
+			// Create truncates an existing file, so no bytes of a longer old icon remain.
+			using (FileStream stream = new FileStream(filePath, FileMode.Create))
 			{
 				icon.Save(stream);
 				stream.Close();
@@ -694,6 +698,7 @@ namespace BrireVel.Common
 				uint bufferSize = GdipEmfToWmfBits(_hEmf, 0, null, iType, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
 				byte[] buffer = new byte[bufferSize];
 				GdipEmfToWmfBits(_hEmf, bufferSize, buffer, iType, EmfToWmfBitsFlags.EmfToWmfBitsFlagsDefault);
+				DeleteEnhMetaFile(_hEmf);
 
 				// Each byte becomes two uppercase hex digits, which is how RTF embeds \pict data.
 				// A 1,000-byte WMF adds 2,000 characters.
@@ -1084,8 +1089,8 @@ namespace BrireVel.Common
 		{
 			//building mailto
 			string mailto = string.Format("mailto:{0}?", to.Trim());
-			// The query is assembled by hand. cc, bcc and subject are added without URL encoding,
-			// and "&" only goes between parameters that are actually present.
+			// The query is assembled by hand. cc and bcc are added as they are, the subject and body
+			// URL encoded, and "&" only goes between parameters that are actually present.
 			if (cc.Trim() != string.Empty) mailto += string.Format("cc={0}", cc.Trim());
 			if (bcc.Trim() != string.Empty)
 			{
@@ -1094,7 +1099,7 @@ namespace BrireVel.Common
 			}
 
 			if ((cc.Trim() != string.Empty) || (bcc.Trim() != string.Empty)) mailto += "&";
-			mailto += string.Format("subject={0}", subject.Trim());
+			mailto += string.Format("subject={0}", Uri.EscapeDataString(subject.Trim()));
 
 			//adding body lines if any
 			if ((bodyLines != null) && (bodyLines.Length > 0))
@@ -1102,7 +1107,7 @@ namespace BrireVel.Common
 				mailto += "&body=";
 				for (int i = 0; i < bodyLines.Length; i++)
 				{
-					mailto += bodyLines[i];
+					mailto += Uri.EscapeDataString(bodyLines[i]);
 					// Lines are joined with an encoded CRLF. No separator follows the last line.
 					if (i < (bodyLines.Length - 1)) mailto += "%0D%0A";
 				}
@@ -1352,16 +1357,16 @@ namespace BrireVel.Common
 		public static void EnableLaunchOnWindowsStartup(string applicationName)
 		{
 			//we need the running path of the launchpad to enable/disable starting it at windows startup
-			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-			key.SetValue(applicationName, Application.ExecutablePath.ToString());
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
+				key.SetValue(applicationName, Application.ExecutablePath.ToString());
 		}
 
 
 		public static void EnableLaunchOnWindowsStartup(string applicationName, string filePath)
 		{
 			//we need the running path of the launchpad to enable/disable starting it at windows startup
-			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-			key.SetValue(applicationName, filePath);
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
+				key.SetValue(applicationName, filePath);
 		}
 		#endregion
 
@@ -1375,9 +1380,9 @@ namespace BrireVel.Common
 
 		public static void DisableLaunchOnWindowsStartup(string applicationName)
 		{
-			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
 			// Passing false means a missing value is not an error.
-			key.DeleteValue(applicationName, false);
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
+				key.DeleteValue(applicationName, false);
 		}
 		#endregion
 
@@ -1391,14 +1396,15 @@ namespace BrireVel.Common
 
 		public static bool IsLaunchOnWindowsStartupEnabled(string applicationName)
 		{
-			RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-
-			if (key.GetValue(applicationName) == null)
+			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
 			{
-				return false;
-			}
+				if (key.GetValue(applicationName) == null)
+				{
+					return false;
+				}
 
-			return true;
+				return true;
+			}
 		}
 		#endregion
 
@@ -1816,7 +1822,7 @@ namespace BrireVel.Common
 
 		#region SendSMS
 
-		public static void SendSMS(string phoneSerial, string number, string message)
+		public static bool SendSMS(string phoneSerial, string number, string message)
 		{
 			try
 			{
@@ -1832,9 +1838,11 @@ namespace BrireVel.Common
 				System.Diagnostics.Process process = new System.Diagnostics.Process();
 				process.StartInfo = processStartInfo;
 				process.Start();
+				return true;
 			}
 			catch
 			{
+				return false;
 			}
 		}
 		#endregion
@@ -1904,10 +1912,10 @@ namespace BrireVel.Common
 			retValue = AddFontResource(fontFilePath);
 			lastWin32Error = Marshal.GetLastWin32Error();
 
-			// A non-zero last error counts as failure even if fonts were added. Otherwise a
-			// non-zero return value, the number of fonts added, means success. The font stays
-			// until reboot or until it is removed.
-			if (lastWin32Error != 0)
+			// The last error counts only when no font was added. Otherwise a non-zero return
+			// value, the number of fonts added, means success. The font stays until reboot or
+			// until it is removed.
+			if (retValue == 0 && lastWin32Error != 0)
 			{
 				return false;
 			}
@@ -1927,7 +1935,8 @@ namespace BrireVel.Common
 		{
 			try
 			{
-				return (new WebBrowser()).Version;
+				using (WebBrowser webBrowser = new WebBrowser())
+					return webBrowser.Version;
 			}
 			catch
 			{
@@ -2018,6 +2027,9 @@ namespace BrireVel.Common
 
 		[DllImport("gdiplus.dll")]
 		private static extern uint GdipEmfToWmfBits(IntPtr _hEmf, uint _bufferSize, byte[] _buffer, int _mappingMode, EmfToWmfBitsFlags _flags);
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteEnhMetaFile(IntPtr hemf);
 
 		#endregion
 
