@@ -142,6 +142,7 @@ namespace BrireVel.Common
 
       // With a null parent, the dialog opens without an owner window.
       dlgPrintPreview.ShowDialog(parent);
+      dlgPrintPreview.Dispose();
     }
 
     #endregion

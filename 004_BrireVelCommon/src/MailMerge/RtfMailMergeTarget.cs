@@ -105,7 +105,7 @@ namespace BrireVel.Common.MailMerge
 							if (img.Width > 2 && img.Height > 2)
 							{
 								// if we need something different, we simply need to re-draw the image with the requested width 
-								if (height != -1 && width != img.Width)
+								if (height != -1 && (width != img.Width || height != img.Height))
 								{
 									// resize
 									changedImage = Utils.ResizeBitmap((Bitmap)img, width, height, false);
