@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 namespace BrireVel.Common.ContactProviders.Nokia
 {
 	[StructLayout(LayoutKind.Sequential)]
+	[System.Serializable]
 	public struct CAFolderInfo 
 	{
 		public int iFolderId;

@@ -12,7 +12,7 @@ namespace BrireVel.Common.ContactProviders.Nokia
     /// Wraps the phone suite's device-management and content-access APIs. Call Connect before
     /// SendSMS and Disconnect when done.
     /// </summary>
-    public class NokiaConnection
+    public class NokiaConnection : MarshalByRefObject
     {
 
         #region Member Variables
@@ -195,7 +195,7 @@ namespace BrireVel.Common.ContactProviders.Nokia
 
                 // Allocates memory required to fill the structure.
                 IntPtr pCFI = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(CAContentAccess.DAContentAccessDefinitions.CA_FOLDER_INFO)));
-                Marshal.StructureToPtr(CFI, pCFI, true);
+                Marshal.StructureToPtr(CFI, pCFI, false);
 
                 // Gets the mobile's predefined folders.
                 hr = CAContentAccess.DAContentAccess.CAGetFolderInfo(m_hSMS, pCFI);
@@ -277,9 +277,10 @@ namespace BrireVel.Common.ContactProviders.Nokia
                         
             IntPtr pAddress = Marshal.AllocHGlobal(Marshal.SizeOf(gsmAddress));
 
-            Marshal.StructureToPtr(gsmAddress, pAddress, true);
+            Marshal.StructureToPtr(gsmAddress, pAddress, false);
 
-            // The caller owns the returned block and must free it with FreeHGlobal.
+            // The caller owns the returned block and must destroy its address string with
+            // DestroyStructure, then free it with FreeHGlobal.
             return pAddress;
         } // End of method GetSMSAddressBuffer.
         
@@ -513,13 +514,13 @@ namespace BrireVel.Common.ContactProviders.Nokia
 
             // Allocates memory required to fill the structure.
             IntPtr pItemID = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(CAContentAccess.DAContentAccessDefinitions.CA_ITEM_ID)));
-            Marshal.StructureToPtr(itemID, pItemID, true);
+            Marshal.StructureToPtr(itemID, pItemID, false);
 
             // Allocates memory required to fill the structure.
             IntPtr pMessage1 = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(CAContentAccess.CADataDefinitions.CA_DATA_MSG)));
             // The structure is copied into unmanaged memory only after every field is set. Changes
             // to pMessage after this point do not reach the phone.
-            Marshal.StructureToPtr(pMessage, pMessage1, true);
+            Marshal.StructureToPtr(pMessage, pMessage1, false);
 
             // Writes the SMS to the mobile.
             hr = CAContentAccess.DAContentAccess.CAWriteItem(pOutboxOperation, pItemID, 0, 1, pMessage1);
@@ -532,6 +533,8 @@ namespace BrireVel.Common.ContactProviders.Nokia
             Marshal.FreeHGlobal(pMessage1);
             Marshal.FreeHGlobal(pItemID);
             Marshal.FreeCoTaskMem(pMessage.pbData);
+            if (pMessage.pAddress != IntPtr.Zero)
+                Marshal.DestroyStructure(pMessage.pAddress, typeof(CAContentAccess.CADataDefinitions.CA_DATA_ADDRESS));
             Marshal.FreeHGlobal(pMessage.pAddress);
 
             // Commits the operation.

@@ -4,8 +4,8 @@ using System.Reflection;
 namespace BrireVel.Common.ContactProviders.Nokia
 {
     /// <summary>
-    /// Owns a NokiaConnection and, when created through the factory, the application domain it was
-    /// created in.
+    /// Owns a NokiaConnection and, when created through the factory, the application domain the
+    /// connection was created in.
     /// </summary>
     public class NokiaConnectionAppProvider:IDisposable
     {
@@ -53,12 +53,10 @@ namespace BrireVel.Common.ContactProviders.Nokia
             //create new app domain
             AppDomain appDomain = AppDomain.CreateDomain("NokiaConnectionAppProvider" + System.Guid.NewGuid().ToString());
 
-            //load executing assembly 
-            Assembly ass = appDomain.Load(Assembly.GetExecutingAssembly().FullName);
-
-            //create instance of nokia connection provider
-            NokiaConnectionAppProvider nokiaConnectionAppProvider = ass.CreateInstance(typeof(NokiaConnectionAppProvider).Namespace 
-                + "." + typeof(NokiaConnectionAppProvider).Name) as NokiaConnectionAppProvider;
+            //create instance of nokia connection provider, with its connection inside the new app domain
+            NokiaConnectionAppProvider nokiaConnectionAppProvider = new NokiaConnectionAppProvider();
+            nokiaConnectionAppProvider._nokiaConnection = appDomain.CreateInstanceAndUnwrap(Assembly.GetExecutingAssembly().FullName,
+                typeof(NokiaConnection).FullName) as NokiaConnection;
 
             //hang onto app domain
             nokiaConnectionAppProvider.AppDomain = appDomain;

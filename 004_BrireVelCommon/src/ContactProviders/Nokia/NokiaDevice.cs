@@ -1,11 +1,12 @@
 namespace BrireVel.Common.ContactProviders.Nokia
 {
+    [System.Serializable]
     public class NokiaDevice
     {
         public string FriendlyName = "";
         public string SerialNumber = "";
         /// <summary>
-        /// Remains null until GetPredefOutboxSMSFolder finds a folder named predefoutbox.
+        /// Stays empty (folder id 0) until GetPredefOutboxSMSFolder finds a folder named predefoutbox.
         /// </summary>
         public CAFolderInfo PredefOutboxSMSFolder;
     }
