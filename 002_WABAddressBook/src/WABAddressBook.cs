@@ -183,7 +183,7 @@ namespace WABAddressBook
         }
 
         private EmailAddressCollection m_email;
-        [WABMapping(978784286u)]
+        [WABMapping(978718750u)]
         public EmailAddressCollection EmailAddresses
         {
             get
