@@ -142,13 +142,11 @@ namespace WABAddressBook
 
         public virtual int CompareTo(object obj)
         {
-            Contact entry = null;
-            entry = obj as Contact;
+            Contact entry = obj as Contact;
             // Ordering uses only the first name, with a culture-sensitive string comparison. A
             // non-Contact argument makes entry null and throws; a null own first name throws too,
             // so sorting a collection needs every contact to have a first name.
-            int rez = m_fname.CompareTo(entry.m_fname);
-            return rez;
+            return m_fname.CompareTo(entry.m_fname);
         }
 
         #endregion
@@ -706,7 +704,7 @@ namespace WABAddressBook
 
         #endregion
 
-        #region Public Methodss
+        #region Public Methods
 
         /// <summary>
         /// Both methods are marshalled as a one-byte boolean and hand the whole contact to the
@@ -762,10 +760,9 @@ namespace WABAddressBook
         public Contact FindByEmail(string regex)
         {
             Contact result = null;
-            Regex r = null;
             // The pattern is matched case-insensitively and anywhere in the address unless
             // anchored; an invalid pattern throws when the Regex is built, before any search.
-            r = new Regex(regex, RegexOptions.IgnoreCase);
+            Regex r = new Regex(regex, RegexOptions.IgnoreCase);
             for (int i = 0; i < col.Count; i++)
             {
                 result = col[i] as Contact;
@@ -773,7 +770,7 @@ namespace WABAddressBook
                 // first match wins.
                 for (int j = 0; j < result.EmailAddresses.Count; j++)
                 {
-                    if (r.IsMatch(result.EmailAddresses[j].ToString()))
+                    if (r.IsMatch(result.EmailAddresses[j]))
                     {
                         return result;
                     }
@@ -791,8 +788,7 @@ namespace WABAddressBook
         public Contact FindByDisplayName(string regex)
         {
             Contact result = null;
-            Regex r = null;
-            r = new Regex(regex, RegexOptions.IgnoreCase);
+            Regex r = new Regex(regex, RegexOptions.IgnoreCase);
             for (int i = 0; i < col.Count; i++)
             {
                 result = col[i] as Contact;
@@ -834,16 +830,16 @@ namespace WABAddressBook
         #region Enumerator implementation
         public class Enumerator : IEnumerator
         {
-            ArrayList intArr;
+            ArrayList list;
             int Cursor;
 
             /// <summary>
             /// The enumerator reads the live list, so adding contacts during enumeration changes
             /// what it yields.
             /// </summary>
-            public Enumerator(ArrayList intarr)
+            public Enumerator(ArrayList list)
             {
-                this.intArr = intarr;
+                this.list = list;
                 Cursor = -1;
             }
 
@@ -859,9 +855,9 @@ namespace WABAddressBook
             {
                 // The cursor stops at Count, so calling MoveNext after the end keeps returning
                 // false and does not run past the list.
-                if (Cursor < intArr.Count) Cursor++;
+                if (Cursor < list.Count) Cursor++;
 
-                return (Cursor != (intArr.Count));
+                return (Cursor != (list.Count));
             }
 
             public virtual object Current
@@ -870,12 +866,12 @@ namespace WABAddressBook
                 {
                     // Current is valid only after a MoveNext that returned true; before the first
                     // call (-1) or at the end (Count) it throws.
-                    if ((Cursor < 0) || (Cursor == intArr.Count))
+                    if ((Cursor < 0) || (Cursor == list.Count))
                     {
                         throw new InvalidOperationException();
                     }
 
-                    return intArr[Cursor];
+                    return list[Cursor];
                 }
             }
 
