@@ -34,7 +34,7 @@ namespace TranslationManager
                     // without reading the file again.
                     if (mapProjectNameToKeyValueMap != null && mapProjectNameToKeyValueMap.ContainsKey(project.Name))
                     {
-                        Dictionary<string, string> mapKeyToValue = mapProjectNameToKeyValueMap[project.Name] as Dictionary<string, string>;
+                        Dictionary<string, string> mapKeyToValue = mapProjectNameToKeyValueMap[project.Name];
                         if (mapKeyToValue != null && mapKeyToValue.ContainsKey(key))
                         {
                             return mapKeyToValue[key];
@@ -79,7 +79,7 @@ namespace TranslationManager
                                 }
                             }
 
-                            Dictionary<string, string> mapKeyToValue = mapProjectNameToKeyValueMap[project.Name] as Dictionary<string, string>;
+                            Dictionary<string, string> mapKeyToValue = mapProjectNameToKeyValueMap[project.Name];
                             if (mapKeyToValue != null && mapKeyToValue.ContainsKey(key))
                             {
                                 return mapKeyToValue[key];

@@ -168,9 +168,8 @@ namespace BrireVel.Common.WMI
             }
             else
             {
-                NetApi32.NetError networkResult = NetApi32.NetError.NERR_Success;
-                networkResult = CreateWIN9xShare(Environment.MachineName, folderName, shareName, shareDescription, false);
-                if ((int)networkResult == 0)
+                NetApi32.NetError networkResult = CreateWIN9xShare(Environment.MachineName, folderName, shareName, shareDescription, false);
+                if (networkResult == NetApi32.NetError.NERR_Success)
                 {
                     return WMIHelpers.ShareReturnCode.Success;
                 }

@@ -232,7 +232,7 @@ namespace BrireVel.Common.WMI
             }
             catch (ManagementException e)
             {
-                throw new global::System.Exception(
+                throw new Exception(
                     string.Format("Could not find account '{0}\\{1}'.", domain, alias), e);
             }
         }
@@ -265,7 +265,7 @@ namespace BrireVel.Common.WMI
             }
             catch (ManagementException e)
             {
-                throw new global::System.Exception(
+                throw new Exception(
                     string.Format("Could not find SID '{0}' for account '{1}\\{2}'.",
                     sid, account.Properties["Domain"].Value, account.Properties["Name"].Value), e);
             }
