@@ -671,7 +671,7 @@ namespace BrireVel.Common
 			{
 				stream = new MemoryStream();
 
-				using (Graphics gr = graphics = richTextBox.CreateGraphics())
+				using (graphics = richTextBox.CreateGraphics())
 				{
 					// The reference device context only sets the resolution of the new metafile.
 					// The HDC is released right after the Metafile is built, before any drawing.
@@ -1265,7 +1265,7 @@ namespace BrireVel.Common
 					{
 						// Only disk shares are kept. Printer, IPC and other share types are
 						// skipped.
-						if ((int)share.ShareType == (int)ShareType.Disk)
+						if (share.ShareType == ShareType.Disk)
 						{
 							shareArray.Add(share);
 						}
@@ -1358,7 +1358,7 @@ namespace BrireVel.Common
 		{
 			//we need the running path of the launchpad to enable/disable starting it at windows startup
 			using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true))
-				key.SetValue(applicationName, Application.ExecutablePath.ToString());
+				key.SetValue(applicationName, Application.ExecutablePath);
 		}
 
 
@@ -1450,7 +1450,7 @@ namespace BrireVel.Common
 			{
 				// SND_ASYNC returns as soon as playback starts. The return value only reports
 				// whether the sound could be started.
-				returnValue = (bool)PlaySound(fileName, System.IntPtr.Zero, SoundFlags.SND_ASYNC | SoundFlags.SND_FILENAME);
+				returnValue = PlaySound(fileName, System.IntPtr.Zero, SoundFlags.SND_ASYNC | SoundFlags.SND_FILENAME);
 			}
 			catch
 			{

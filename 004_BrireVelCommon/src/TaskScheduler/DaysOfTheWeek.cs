@@ -16,22 +16,22 @@ namespace BrireVel.Common.TaskScheduler
 		/// <summary>
 		/// Task runs on Tuesday.
 		/// </summary>
-		Tuesday = unchecked((int)(1 << 2)),
+		Tuesday = unchecked(1 << 2),
 		/// <summary>
 		/// Task runs on Wednesday.
 		/// </summary>
-		Wednesday = unchecked((int)(1 << 3)),
+		Wednesday = unchecked(1 << 3),
 		/// <summary>
 		/// Task runs on Thursday.
 		/// </summary>
-		Thursday = unchecked((int)(1 << 4)),
+		Thursday = unchecked(1 << 4),
 		/// <summary>
 		/// Task runs on Friday.
 		/// </summary>
-		Friday = unchecked((int)(1 << 5)),
+		Friday = unchecked(1 << 5),
 		/// <summary>
 		/// Task runs on Saturday.
 		/// </summary>
-		Saturday = unchecked((int)(1 << 6))
+		Saturday = unchecked(1 << 6)
 	}
 }
