@@ -220,7 +220,7 @@ namespace BrireVel.Common.ContactProviders.Nokia
                         CFI1 = (CAContentAccess.DAContentAccessDefinitions.CA_FOLDER_INFO)Marshal.PtrToStructure(pCFI3, typeof(CAContentAccess.DAContentAccessDefinitions.CA_FOLDER_INFO));
 
                         // The comparison ignores case, and the first match wins. If nothing
-                        // matches, PredefOutboxSMSFolder stays null.
+                        // matches, PredefOutboxSMSFolder stays empty (folder id 0).
                         if(CFI1.pstrName.ToLower() == "predefoutbox")
                         {
                             nokiaDevice.PredefOutboxSMSFolder = MapCFIToCAFolderInfo(CFI1);
@@ -407,7 +407,7 @@ namespace BrireVel.Common.ContactProviders.Nokia
                 {
                     for(int iLoop = 0; iLoop < iDeviceCount; iLoop++) 
                     {
-                        long intptr = ((IntPtr)(pCONAPI_DEVICELIST)).ToInt64() + (iLoop * Marshal.SizeOf(typeof(CONADefinitions.CONADefinitions.CONAPI_DEVICE)));
+                        long intptr = pCONAPI_DEVICELIST.ToInt64() + (iLoop * Marshal.SizeOf(typeof(CONADefinitions.CONADefinitions.CONAPI_DEVICE)));
                         IntPtr pCONAPI_DEVICE = new IntPtr(intptr);
                 
                         CONAPI_DEVICELIST[iLoop] = (CONADefinitions.CONADefinitions.CONAPI_DEVICE)Marshal.PtrToStructure(pCONAPI_DEVICE, typeof(CONADefinitions.CONADefinitions.CONAPI_DEVICE));
@@ -505,7 +505,6 @@ namespace BrireVel.Common.ContactProviders.Nokia
             // Initializes the ID settings.
             CAContentAccess.DAContentAccessDefinitions.CA_ITEM_ID itemID = new CAContentAccess.DAContentAccessDefinitions.CA_ITEM_ID();
             itemID.iSize = Marshal.SizeOf(itemID);
-            itemID.iFolderId = createdFolder.iFolderId;
             itemID.iFolderId = createdFolder.iFolderId;
             itemID.iStatus = 0;
             itemID.iTemporaryID = 0;
